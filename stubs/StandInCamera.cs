@@ -14,8 +14,8 @@ namespace CameraKit.Stubs
 
 		private static readonly Dictionary<string, StandInCamera> Attached = new Dictionary<string, StandInCamera>();
 
-		public Guid ExtensionGuid { get; }
-		public int NodeId { get; }
+		private readonly Guid ExtensionGuid;
+		private readonly int NodeId;
 		public Dictionary<int, byte[]> Reported { get; } = new Dictionary<int, byte[]>();
 		public Dictionary<int, byte[]> Written { get; } = new Dictionary<int, byte[]>();
 

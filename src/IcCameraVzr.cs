@@ -42,10 +42,9 @@ namespace CameraKit.Core.CameraUvc.Products
 			UvcHelper = new ToolKit.UvcExtensionHelper(UvcExtensionGuid, NodeId, DsDispatcher, devicePath);
 			
 			// GetFirmwareVersion (UVCExt-10)
-			var firmwareVersion = string.Empty;
 			// The version is read through the base class before the capability table is rebuilt,
 			// because every filter and rotate call below branches on it.
-			if (base.GetFirmwareVersion(out firmwareVersion) == CommandReturnValue.Succeeded)
+			if (base.GetFirmwareVersion(out var firmwareVersion) == CommandReturnValue.Succeeded)
 				int.TryParse(firmwareVersion, out FirmwareVersion);
 
 			// The inherited capability table is cleared and rebuilt so that nothing enabled by the
@@ -202,8 +201,7 @@ namespace CameraKit.Core.CameraUvc.Products
 				// together.
 				if (UvcHelper.CallUvcExt(3, ToolKit.UvcExMode.GetMode, command))
 				{
-					ParseGetEffectCommand(command, out var isRotate, out var filter);
-					value = isRotate;
+					ParseGetEffectCommand(command, out value, out _);
 					return CommandReturnValue.Succeeded;
 				}
 			}
@@ -258,7 +256,7 @@ namespace CameraKit.Core.CameraUvc.Products
 			{
 				if (UvcHelper.CallUvcExt(3, ToolKit.UvcExMode.GetMode, command))
 				{
-					ParseGetEffectCommand(command, out var isRotate, out value);
+					ParseGetEffectCommand(command, out _, out value);
 					return CommandReturnValue.Succeeded;
 				}
 			}

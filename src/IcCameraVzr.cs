@@ -446,7 +446,7 @@ namespace CameraKit.Core.CameraUvc.Products
 				// Older firmware cannot report its filters, so the list is fixed and matches the
 				// codes the pre-2000 layout accepts.
 				case < 2000:
-					return new List < FilterType>
+					return new List<FilterType>
 					{
 						FilterType.None,
 						FilterType.Invert,
@@ -569,7 +569,7 @@ namespace CameraKit.Core.CameraUvc.Products
 		#endregion
 		
 		#region Power Line
-		// NEW (UVCExt-08)
+		// UVCExt-08
 		public override CommandReturnValue GetFrequency(out PowerlineFrequency value, PropertyValueType type)
 		{
 			try
@@ -592,7 +592,7 @@ namespace CameraKit.Core.CameraUvc.Products
 			return CommandReturnValue.Failed;
 		}
 
-		// NEW (UVCExt-08)
+		// UVCExt-08
 		public override CommandReturnValue SetFrequency(PowerlineFrequency value)
 		{
 			// Any failure from the base call is reported as Unsupported and not as Failed.
